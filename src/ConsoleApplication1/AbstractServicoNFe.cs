@@ -57,9 +57,9 @@ namespace ConsoleApplication1
 
             if (usaProxy())
             {
-                string proxy = System.Configuration.ConfigurationSettings.AppSettings[this.getProxyURL()];
-                string proxyUser = System.Configuration.ConfigurationSettings.AppSettings[this.getProxyUsuario()];
-                string proxyPass = System.Configuration.ConfigurationSettings.AppSettings[this.getProxySenha()];
+                string proxy = this.getProxyURL();
+                string proxyUser = this.getProxyUsuario();
+                string proxyPass = this.getProxySenha();
                 System.Net.ICredentials credentials = new System.Net.NetworkCredential(proxyUser, proxyPass);
 
                 soap.Proxy = new System.Net.WebProxy(proxy, true, null, credentials);

@@ -1,0 +1,3 @@
+namespace NameNFeCancelamentoBA {
+    public class NfeCancelamento2BA : NameNfeCancelamento.NfeCancelamento2 { }
+}

@@ -1,0 +1,3 @@
+namespace NameNFeCancelamentoCE {
+    public class NfeCancelamento2CE : NameNfeCancelamento.NfeCancelamento2 { }
+}

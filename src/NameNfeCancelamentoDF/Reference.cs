@@ -1,0 +1,3 @@
+namespace NameNfeCancelamentoDF {
+    public class NfeCancelamento2DF : NameNfeCancelamento.NfeCancelamento2 { }
+}

@@ -1,0 +1,3 @@
+namespace NameNfeCancelamentoES {
+    public class NfeCancelamento2ES : NameNfeCancelamento.NfeCancelamento2 { }
+}

@@ -1,0 +1,3 @@
+namespace NameNfeCancelamentoMT {
+    public class NfeCancelamento2MT : NameNfeCancelamento.NfeCancelamento2 { }
+}

@@ -1,0 +1,3 @@
+namespace NameNfeCancelamentoScan {
+    public class NfeCancelamentoScan : NameNfeCancelamento.NfeCancelamento2 { }
+}

@@ -1,0 +1,3 @@
+namespace NameNfeInutilizacaoAM {
+    public class NfeInutilizacao4Soap : NameNfeInutilizacao.NFeInutilizacao4 { }
+}

@@ -1,0 +1,4 @@
+namespace NameNfeInutilizacaoCE {
+    public class NFeInutilizacao4CE : NameNfeInutilizacao.NFeInutilizacao4 { }
+    public class NfeInutilizacao2CE : NameNfeInutilizacao.NfeInutilizacao2 { }
+}

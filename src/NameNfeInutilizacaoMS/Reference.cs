@@ -1,0 +1,3 @@
+namespace NameNfeInutilizacaoMS {
+    public class NFeInutilizacao4MS : NameNfeInutilizacao.NFeInutilizacao4 { }
+}

@@ -1,0 +1,3 @@
+namespace NameNfeInutilizacaoPE {
+    public class NFeInutilizacao4PE : NameNfeInutilizacao.NFeInutilizacao4 { }
+}

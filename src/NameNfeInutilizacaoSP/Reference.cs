@@ -1,0 +1,4 @@
+namespace NameNfeInutilizacaoSP {
+    public class NFeInutilizacao4SP : NameNfeInutilizacao.NFeInutilizacao4 { }
+    public class NfeInutilizacao2SP : NameNfeInutilizacao.NfeInutilizacao2 { }
+}

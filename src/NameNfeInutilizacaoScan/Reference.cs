@@ -1,0 +1,3 @@
+namespace NameNfeInutilizacaoScan {
+    public class NfeInutilizacaoScan : NameNfeInutilizacao.NfeInutilizacao2 { }
+}

@@ -1,0 +1,3 @@
+namespace NameNfeRecepcaoAM {
+    public class NfeAutorizacao4Soap : NameNfeRecepcao.NFeAutorizacao4 { }
+}

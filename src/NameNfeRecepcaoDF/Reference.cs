@@ -1,0 +1,4 @@
+namespace NameNfeRecepcaoDF {
+    public class NFeAutorizacao4DF : NameNfeRecepcao.NFeAutorizacao4 { }
+    public class NfeAutorizacaoDF : NameNfeRecepcao.NfeAutorizacao { }
+}

@@ -1,0 +1,3 @@
+namespace NameNfeRecepcaoMS {
+    public class NFeAutorizacao4MS : NameNfeRecepcao.NFeAutorizacao4 { }
+}

@@ -1,0 +1,3 @@
+namespace NameNfeRecepcaoPE {
+    public class NFeAutorizacao4PE : NameNfeRecepcao.NFeAutorizacao4 { }
+}

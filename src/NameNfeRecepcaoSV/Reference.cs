@@ -1,0 +1,3 @@
+namespace NameNfeRecepcaoSV {
+    public class NFeAutorizacao4SV : NameNfeRecepcao.NFeAutorizacao4 { }
+}

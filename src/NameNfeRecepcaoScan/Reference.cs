@@ -1,0 +1,3 @@
+namespace NameNfeRecepcaoScan {
+    public class NfeAutorizacaoScan : NameNfeRecepcao.NfeAutorizacao { }
+}

@@ -1,0 +1,3 @@
+namespace NameNfeStatusServico4BA {
+    public class NFeStatusServico4BA : NameNfeStatusServico.NfeStatusServico4 { }
+}

@@ -1,0 +1,3 @@
+namespace NameNfeStatusServico4PR {
+    public class NFeStatusServico4PR : NameNfeStatusServico.NfeStatusServico4 { }
+}

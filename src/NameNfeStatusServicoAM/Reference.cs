@@ -1,0 +1,3 @@
+namespace NameNfeStatusServicoAM {
+    public class NfeStatusServico4Soap : NameNfeStatusServico.NfeStatusServico4 { }
+}

@@ -1,0 +1,3 @@
+namespace NameNfeStatusServicoMS {
+    public class NFeStatusServico4MS : NameNfeStatusServico.NfeStatusServico4 { }
+}

@@ -1,0 +1,3 @@
+namespace NameNfeStatusServicoPE {
+    public class NFeStatusServico4PE : NameNfeStatusServico.NfeStatusServico4 { }
+}

@@ -1,0 +1,4 @@
+namespace NameNfeStatusServicoSP {
+    public class NFeStatusServico4SP : NameNfeStatusServico.NfeStatusServico4 { }
+    public class NfeStatusServico2SP : NameNfeStatusServico.NfeStatusServico2 { }
+}

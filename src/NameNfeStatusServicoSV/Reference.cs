@@ -1,0 +1,3 @@
+namespace NameNfeStatusServicoSV {
+    public class NFeStatusServico4SV : NameNfeStatusServico.NfeStatusServico4 { }
+}

@@ -1,0 +1,3 @@
+namespace NameNfeStatusServicoScan {
+    public class NfeStatusServicoScan : NameNfeStatusServico.NfeStatusServico2 { }
+}
