@@ -122,7 +122,7 @@ namespace ConsoleApplication1
             AsymmetricAlgorithm chave = cert.PrivateKey;
             if (TokenUtil.IsA3(cert.Subject) && senha != "")
             {
-                CspParameters csp = new CspParameters(tipoProvedor, nomeProvedor);
+                CspParameters csp = new CspParameters(tipoProvedor, nomeProvedor, ((RSACryptoServiceProvider)chave).CspKeyContainerInfo.KeyContainerName);
                 csp.Flags = CspProviderFlags.NoPrompt;
                 csp.KeyPassword = new SecureString();
                 foreach (char c in senha)
