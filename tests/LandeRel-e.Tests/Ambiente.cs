@@ -20,6 +20,7 @@ namespace LandeRelE.Tests
     public class Ambiente : IDisposable
     {
         public const string NS = "http://www.portalfiscal.inf.br/nfe";
+        public const string ConsStatServ = "<consStatServ xmlns=\"" + NS + "\" versao=\"4.00\"><tpAmb>2</tpAmb><cUF>35</cUF><xServ>STATUS</xServ></consStatServ>";
         public readonly string Base = AppDomain.CurrentDomain.BaseDirectory;
         public readonly string Raiz = Path.Combine(Path.GetTempPath(), "landerel-" + Guid.NewGuid().ToString("N"));
         public readonly string Subject;

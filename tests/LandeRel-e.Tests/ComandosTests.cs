@@ -129,7 +129,7 @@ namespace LandeRelE.Tests
         public void StatusDoServico()
         {
             string pasta = amb.Pasta();
-            Ambiente.Grava(pasta, "cons.xml", "<consStatServ xmlns=\"" + NS + "\" versao=\"4.00\"><tpAmb>2</tpAmb><cUF>35</cUF><xServ>STATUS</xServ></consStatServ>");
+            Ambiente.Grava(pasta, "cons.xml", Ambiente.ConsStatServ);
             amb.Executa(pasta, "status", amb.Url, "35-4.00", "cons.xml", "res.xml");
             Assert.Equal(new[] { "107" }, Ambiente.Valores(pasta, "res.xml", "cStat"));
             Assert.StartsWith("http://www.portalfiscal.inf.br/nfe/wsdl/NFeStatusServico4/nfeStatusServicoNF consStatServ", amb.UltimoPedido());

@@ -127,7 +127,7 @@ namespace LandeRelE.Tests
         public void ProxyConfiguradoLevaAoServico()
         {
             string pasta = amb.Pasta("ProxyURL", amb.Url.Replace("ws/servico.asmx", ""), "ProxyUsuario", "usuario", "ProxySenha", "senha");
-            Ambiente.Grava(pasta, "cons.xml", "<consStatServ xmlns=\"" + NS + "\" versao=\"4.00\"><tpAmb>2</tpAmb><cUF>35</cUF><xServ>STATUS</xServ></consStatServ>");
+            Ambiente.Grava(pasta, "cons.xml", Ambiente.ConsStatServ);
             amb.Executa(pasta, "status", "http://sefaz.invalid/ws/NFeStatusServico4.asmx", "35-4.00", "cons.xml", "res.xml");
             Assert.Equal(new[] { "107" }, Ambiente.Valores(pasta, "res.xml", "cStat"));
         }
@@ -136,7 +136,7 @@ namespace LandeRelE.Tests
         public void RespostaTextPlainEhConsertada()
         {
             string pasta = amb.Pasta();
-            Ambiente.Grava(pasta, "cons.xml", "<consStatServ xmlns=\"" + NS + "\" versao=\"4.00\"><tpAmb>2</tpAmb><cUF>35</cUF><xServ>STATUS</xServ></consStatServ>");
+            Ambiente.Grava(pasta, "cons.xml", Ambiente.ConsStatServ);
             string saida = amb.Executa(pasta, "status", amb.IniciaSefaz("--text-plain") + "ws", "35-4.00", "cons.xml", "res.xml");
             Assert.Contains("ALERTA: A resposta retornou text/plain", saida);
             Assert.Equal(new[] { "107" }, Ambiente.Valores(pasta, "res.xml", "cStat"));
