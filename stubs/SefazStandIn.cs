@@ -25,7 +25,8 @@ static class SefazStandIn
         + "inutNFe retInutNFe infInut infInut;envEvento retEnvEvento infEvento -;distDFeInt retDistDFeInt - -;"
         + "envDPEC retDPEC infDPEC infDPECReg;consDPEC retConsDPEC - -").Split(';').Select(l => l.Split(' ')).ToDictionary(a => a[0]);
     static readonly Dictionary<string, string> Motivos = ("100 Autorizado o uso da NF-e|101 Cancelamento de NF-e homologado|"
-        + "102 Inutilizacao de numero homologado|103 Lote recebido com sucesso|104 Lote processado|106 Lote nao localizado|"
+        + "102 Inutilizacao de numero homologado|103 Lote recebido com sucesso|104 Lote processado|105 Lote em processamento|"
+        + "106 Lote nao localizado|"
         + "107 Servico em Operacao|124 DPEC recebido pelo Sistema de Contingencia Eletronica|125 DPEC localizado|"
         + "126 Rejeicao: Nao existe DPEC para o numero de registro informado|127 Rejeicao: Nao existe DPEC para a chave de acesso informada|"
         + "128 Lote de Evento Processado|135 Evento registrado e vinculado a NF-e|136 Evento registrado, mas nao vinculado a NF-e|"
@@ -37,6 +38,7 @@ static class SefazStandIn
     class Nota { public string NFeXml; public XElement Prot; public bool Cancelada; public long Nsu; }
     static readonly Dictionary<string, Nota> Notas = new Dictionary<string, Nota>();
     static readonly Dictionary<string, List<XElement>> Lotes = new Dictionary<string, List<XElement>>();
+    static readonly HashSet<string> Consultados = new HashSet<string>(); // recibos ja consultados uma vez (105 na primeira)
     static readonly List<Tuple<string, long, long>> Faixas = new List<Tuple<string, long, long>>();
     static readonly Dictionary<string, string> Dpec = new Dictionary<string, string>(); // chNFe -> nRegDPEC e nRegDPEC -> chNFe
     static long contador = 100000000000000 + DateTime.UtcNow.Ticks / 10000000 % 100000000 * 10000, ultimoNsu;
@@ -164,7 +166,8 @@ static class SefazStandIn
                 return Base(ret, "103", Eco(p, "cUF"), Agora(), E("infRec", E("nRec", nRec), E("tMed", "1")));
             case "consReciNFe":
                 nRec = V(p, "nRec");
-                return AposVerAplic(Lotes.TryGetValue(nRec ?? "", out prots) ? Base(ret, "104", Agora(), prots) : Base(ret, "106", Agora()), E("nRec", nRec));
+                string cRec = !Lotes.TryGetValue(nRec ?? "", out prots) ? "106" : Consultados.Add(nRec) ? "105" : "104";
+                return AposVerAplic(Base(ret, cRec, Agora(), cRec == "104" ? prots : null), E("nRec", nRec));
             case "consSitNFe":
                 return Base(ret, !conhecida ? "217" : n.Cancelada ? "101" : "100", Agora(), E("chNFe", ch), n?.Prot);
             case "cancNFe":

@@ -179,7 +179,7 @@ namespace ConsoleApplication1
                     }
 
                 }
-                while (retornoConsultaLote.numero != 104);
+                while (retornoConsultaLote == null || retornoConsultaLote.numero != 104);
 
 
                 if (retornoConsultaLote.numero != 104)

@@ -83,6 +83,8 @@ namespace LandeRelE.Tests
             string nRec = Ambiente.Valores(pasta, "ret.xml", "nRec")[0];
             Ambiente.Grava(pasta, "cons.xml", "<consReciNFe xmlns=\"" + NS + "\" versao=\"4.00\"><tpAmb>2</tpAmb><nRec>" + nRec + "</nRec></consReciNFe>");
             amb.Executa(pasta, "resultado", amb.Url, "35-4.00", "cons.xml", "res.xml");
+            Assert.Equal(new[] { "105" }, Ambiente.Valores(pasta, "res.xml", "cStat"));
+            amb.Executa(pasta, "resultado", amb.Url, "35-4.00", "cons.xml", "res.xml");
             Assert.Equal(new[] { "104", "100" }, Ambiente.Valores(pasta, "res.xml", "cStat"));
         }
 
@@ -210,6 +212,7 @@ namespace LandeRelE.Tests
             int nNF = amb.Numero();
             Ambiente.NFe(pasta, nNF);
             string saida = amb.Executa(pasta, "enviocompleto", "35", nNF.ToString());
+            Assert.Contains("Retorno da consulta de envio do lote: 105", saida);
             Assert.Contains("RETORNO PROCESSAMENTO: OK.", saida);
             Assert.StartsWith("0: OK", File.ReadAllText(Path.Combine(pasta, "StatusExecucao.txt")));
             Assert.Equal(new[] { "104", "100" }, Ambiente.Valores(pasta, "Lote7.consulta.retorno.xml", "cStat"));
