@@ -23,8 +23,8 @@ namespace ConsoleApplication1
 
             ((SCERecepcaoRFB)lRecepcao).sceCabecMsgValue = sceCabecMsg;
 
-            if (pProtocoloSeguranca == 0) { ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12; }
-            else if (pProtocoloSeguranca == 1) { ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3; }
+            if (pProtocoloSeguranca == 0) { ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12; }
+            else if (pProtocoloSeguranca == 1) { ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12; }
             else if (pProtocoloSeguranca == 2) { ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls; }
             else if (pProtocoloSeguranca == 3) { ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls11; }
             else if (pProtocoloSeguranca == 4) { ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12; }

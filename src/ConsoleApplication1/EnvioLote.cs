@@ -142,13 +142,13 @@ namespace ConsoleApplication1
             Logs.gerarLogs.escrever("EnvioLote: Carregamento do XML concluído com sucesso.");
             Logs.gerarLogs.escrever("EnvioLote: Saindo de chamaServico(" + strUrl + ", " + sNFeCabecMsg + ", sNFeDadosMsg)");
             if (pProtocoloSeguranca == 0)
-                System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             else
             {
                 switch (pProtocoloSeguranca)
                 {
                     case 1:
-                        System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3;
+                        System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                         break;
                     case 2:
                         System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls;

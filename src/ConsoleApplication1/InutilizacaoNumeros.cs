@@ -198,11 +198,11 @@ namespace ConsoleApplication1 {
             datas.nfeCabecMsgValue = cabecalho;
 
             if (pProtocoloSeguranca == 0) {
-                System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             } else {
                 switch (pProtocoloSeguranca) {
                     case 1:
-                        System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3;
+                        System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                         break;
                     case 2:
                         System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls;

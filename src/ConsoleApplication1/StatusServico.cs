@@ -120,13 +120,13 @@ namespace ConsoleApplication1
              var strVersao = sNFeCabecMsg.Substring(3, sNFeCabecMsg.Length - 3);
             if (pProtocoloSeguranca == 0)
             {
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             }
             else
             {
                 switch (pProtocoloSeguranca)
                 {
-                    case 1: ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3;
+                    case 1: ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                         break;
                     case 2: ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls;
                         break;

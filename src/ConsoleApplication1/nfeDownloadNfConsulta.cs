@@ -22,11 +22,11 @@ namespace ConsoleApplication1 {
             servico.nfeCabecMsgValue = cabec;
 
             if ( pProtocoloSeguranca == 0 ) {
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             } else {
                 switch ( pProtocoloSeguranca ) {
                     case 1:
-                        ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3;
+                        ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                         break;
                     case 2:
                         ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls;

@@ -133,14 +133,14 @@ namespace ConsoleApplication1 {
             global::ManifestoDestinatario.NFeManifesto4 recepcao4 = null;
 
             if (pProtocoloSeguranca == 0)
-                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls
+                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls
                     | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
             else
             {
                 switch (pProtocoloSeguranca)
                 {
                     case 1:
-                        System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3;
+                        System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
                         break;
                     case 2:
                         System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls;
@@ -197,14 +197,14 @@ namespace ConsoleApplication1 {
             ICceRecepcao recepcao4 = null;
 
             if (pProtocoloSeguranca == 0)
-                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls
+                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls
                     | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;// segurança protocolo TLS
             else
             {
                 switch (pProtocoloSeguranca)
                 {
                     case 1:
-                        System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3;
+                        System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
                         break;
                     case 2:
                         System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls;
@@ -292,14 +292,14 @@ namespace ConsoleApplication1 {
             dadosMsg.LoadXml(sNFeDadosMsg);
 
             if (pProtocoloSeguranca == 0)
-                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls
+                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls
                     | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;// segurança protocolo TLS
             else
             {
                 switch (pProtocoloSeguranca)
                 {
                     case 1:
-                        System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3;
+                        System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
                         break;
                     case 2:
                         System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls;
@@ -360,14 +360,14 @@ namespace ConsoleApplication1 {
             dadosMsg.LoadXml(sNFeDadosMsg);
 
             if (pProtocoloSeguranca == 0)
-                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls
+                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls
                     | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;// segurança protocolo TLS
             else
             {
                 switch (pProtocoloSeguranca)
                 {
                     case 1:
-                        System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3;
+                        System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
                         break;
                     case 2:
                         System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls;
@@ -417,14 +417,14 @@ namespace ConsoleApplication1 {
             ICceRecepcao recepcao4 = null;
 
             if (pProtocoloSeguranca == 0)
-                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls
+                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls
                     | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;// segurança protocolo TLS
             else
             {
                 switch (pProtocoloSeguranca)
                 {
                     case 1:
-                        System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3;
+                        System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
                         break;
                     case 2:
                         System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls;
