@@ -34,7 +34,7 @@ namespace ConsoleApplication1
             {
                 if (!pTest) { pProtocoloSeguranca = 0; }
                 else { pProtocoloSeguranca = pProtocoloSeguranca + 1; }
-                if (pProtocoloSeguranca > 4) { throw new System.Exception(ex.Message); }
+                if (pProtocoloSeguranca > 4) { throw new System.Exception(ex.Message, ex); }
                 else { return chamaServico(strUrl, sNFeCabecMsg, sNFeDadosMsg, true, ref pProtocoloSeguranca); }
             }
         }

@@ -176,7 +176,7 @@ namespace ConsoleApplication1
                 else
                     pProtocoloSeguranca = pProtocoloSeguranca + 1;
                 if (pProtocoloSeguranca > 4)
-                    throw new System.Exception(pErro.Message);
+                    throw new System.Exception(pErro.Message, pErro);
                 return chamaServico(strUrl, sNFeCabecMsg, sNFeDadosMsg, true, ref pProtocoloSeguranca);
             }
 

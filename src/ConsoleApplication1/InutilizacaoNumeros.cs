@@ -232,7 +232,7 @@ namespace ConsoleApplication1 {
                 }
 
                 if (pProtocoloSeguranca > 4) {
-                    throw new Exception(e.Message);
+                    throw new Exception(e.Message, e);
                 } else {
                     return chamaServico(strUrl, sNFeCabecMsg, sNFeDadosMsg, true, ref pProtocoloSeguranca);
                 }

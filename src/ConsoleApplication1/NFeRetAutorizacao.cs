@@ -70,7 +70,7 @@ namespace ConsoleApplication1
                 else
                     pProtocoloSeguranca = pProtocoloSeguranca + 1;
                 if (pProtocoloSeguranca > 4)
-                    throw new Exception(pErro.Message);
+                    throw new Exception(pErro.Message, pErro);
                 return chamaServico(strUrl, sNFeCabecMsg, sNFeDadosMsg, true, ref pProtocoloSeguranca);
             }
         }

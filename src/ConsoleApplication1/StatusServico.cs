@@ -192,7 +192,7 @@ namespace ConsoleApplication1
                     pProtocoloSeguranca++; //incrementa para nova consulta
                 }
                 if (pProtocoloSeguranca > 4)
-                    throw new Exception(ex.Message);
+                    throw new Exception(ex.Message, ex);
                 sRetorno = chamaServico(strUrl, sNFeCabecMsg, sNFeDadosMsg, true, ref pProtocoloSeguranca);
             }
             return sRetorno;

@@ -173,7 +173,7 @@ namespace ConsoleApplication1 {
                     pProtocoloSeguranca += 1;
 
                 if (pProtocoloSeguranca > 4)
-                    throw new System.Exception(e.Message);
+                    throw new System.Exception(e.Message, e);
                 else
                     return chamaServico(strUrl, sNFeCabecMsg, sNFeDadosMsg, true, ref pProtocoloSeguranca);
             }
@@ -257,7 +257,7 @@ namespace ConsoleApplication1 {
                     pProtocoloSeguranca += 1;
 
                 if (pProtocoloSeguranca > 4)
-                    throw new System.Exception(e.Message);
+                    throw new System.Exception(e.Message, e);
                 else
                     return chamaServico(strUrl, sNFeCabecMsg, sNFeDadosMsg, true, ref pProtocoloSeguranca);
             }
@@ -326,7 +326,7 @@ namespace ConsoleApplication1 {
                     pProtocoloSeguranca += 1;
 
                 if (pProtocoloSeguranca > 4)
-                    throw new System.Exception(e.Message);
+                    throw new System.Exception(e.Message, e);
                 else
                     return chamaServico(strUrl, sNFeCabecMsg, sNFeDadosMsg, true, ref pProtocoloSeguranca);
             }
@@ -394,7 +394,7 @@ namespace ConsoleApplication1 {
                     pProtocoloSeguranca += 1;
 
                 if (pProtocoloSeguranca > 4)
-                    throw new System.Exception(e.Message);
+                    throw new System.Exception(e.Message, e);
                 else
                     return chamaServico(strUrl, sNFeCabecMsg, sNFeDadosMsg, true, ref pProtocoloSeguranca);
             }
@@ -480,7 +480,7 @@ namespace ConsoleApplication1 {
                     pProtocoloSeguranca += 1;
 
                 if (pProtocoloSeguranca > 4)
-                    throw new System.Exception(e.Message);
+                    throw new System.Exception(e.Message, e);
                 else
                     return chamaServico(strUrl, sNFeCabecMsg, sNFeDadosMsg, true, ref pProtocoloSeguranca);
             }
