@@ -73,10 +73,9 @@ namespace ConsoleApplication1.util
                 catch (CryptographicException ex)
                 {
                     Console.WriteLine("Falha na validacao: " + ex.Message.ToString());
-                    // IndexOf(...) > 0 misses a message that starts with this text, since a match
-                    // at index 0 gives 0. A wrong PIN stops the search at once, so no further
-                    // providers are tried with it.
-                    if (ex.Message.ToUpper().IndexOf("O PIN APRESENTADO ESTÁ INCORRETO") > 0)
+                    // A wrong PIN stops the search at once, so no further providers are tried
+                    // with it.
+                    if (ex.Message.ToUpper().IndexOf("O PIN APRESENTADO ESTÁ INCORRETO") >= 0)
                     {
                         throw new Exception("A senha informada está incorreta. Após 3 tentativas incorretas o token será bloqueado.");
                     }
@@ -215,7 +214,7 @@ namespace ConsoleApplication1.util
             }
             catch (CryptographicException ex)
             {
-                if (ex.Message.ToUpper().IndexOf("O PIN APRESENTADO ESTÁ INCORRETO") <= 0)
+                if (ex.Message.ToUpper().IndexOf("O PIN APRESENTADO ESTÁ INCORRETO") < 0)
                 {
                     throw new Exception(ex.Message + "\n1 - Verifique se o token está conectado ao computador (A3).\n2 - Verifique o provedor CSP selecionado é compatível com o certificado(A3).");
                 }
