@@ -34,8 +34,8 @@ namespace ConsoleApplication1
 
                 Console.WriteLine("Carregando XSD: " + arquivo.FullName);
 
-                XmlTextReader schemaTextReader = new XmlTextReader(arquivo.FullName);
-                pXmlSchemaSet.Add(null, schemaTextReader);
+                using (XmlTextReader schemaTextReader = new XmlTextReader(arquivo.FullName))
+                    pXmlSchemaSet.Add(null, schemaTextReader);
 
             }
 
@@ -120,6 +120,7 @@ namespace ConsoleApplication1
 
             // Carregar os XSD's a serem utilizados na validação 
             this.carregaXSD(tipo);
+            erros.Clear();
 
             XmlReaderSettings settings = new XmlReaderSettings();
 
@@ -129,8 +130,14 @@ namespace ConsoleApplication1
 
             XmlReader pXmlReader = XmlReader.Create(nomeArquivo, settings);
 
-            while (pXmlReader.Read()) ;
-            pXmlReader.Close();
+            try
+            {
+                while (pXmlReader.Read()) ;
+            }
+            finally
+            {
+                pXmlReader.Close();
+            }
 
             return erros.ToArray();
 
