@@ -216,6 +216,7 @@ namespace ConsoleApplication1
                 Console.WriteLine(e.Message);
                 Console.WriteLine();
                 exibeInstrucoes();
+                Environment.ExitCode = 1;
 			} catch (Exception e) {
 				exibeInstrucoes();
 				Console.WriteLine();
@@ -223,6 +224,7 @@ namespace ConsoleApplication1
 				Logs.gerarLogs.salvar();
 				Console.WriteLine("Erro Fatal:");
 				Console.WriteLine(e);
+				Environment.ExitCode = 1;
 			}
         }
     }

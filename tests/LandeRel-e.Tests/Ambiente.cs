@@ -28,6 +28,8 @@ namespace LandeRelE.Tests
         private readonly List<Process> sefaz = new List<Process>();
         private readonly List<string> pedidos = new List<string>();
         private int numero = 100;
+        /// <summary>Exit code of the last program run.</summary>
+        public int Codigo;
 
         public Ambiente()
         {
@@ -77,6 +79,7 @@ namespace LandeRelE.Tests
                 var erro = p.StandardError.ReadToEndAsync();
                 string saida = p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
+                Codigo = p.ExitCode;
                 return saida + erro.Result;
             }
         }

@@ -30,6 +30,7 @@ namespace LandeRelE.Tests
             Assert.Contains("LandeRel-e enviocompleto <ufIBGE> <numeroNF>", saida);
             saida = amb.Executa(pasta, "imprime");
             Assert.StartsWith("Operação desconhecida: imprime", saida);
+            Assert.Equal(1, amb.Codigo);
             Assert.Contains("Modo de usar:", saida);
         }
 
@@ -133,6 +134,7 @@ namespace LandeRelE.Tests
             string pasta = amb.Pasta();
             Ambiente.Grava(pasta, "cons.xml", Ambiente.ConsStatServ);
             amb.Executa(pasta, "status", amb.Url, "35-4.00", "cons.xml", "res.xml");
+            Assert.Equal(0, amb.Codigo);
             Assert.Equal(new[] { "107" }, Ambiente.Valores(pasta, "res.xml", "cStat"));
             Assert.StartsWith("http://www.portalfiscal.inf.br/nfe/wsdl/NFeStatusServico4/nfeStatusServicoNF consStatServ", amb.UltimoPedido());
         }

@@ -56,6 +56,7 @@ namespace LandeRelE.Tests
             string pasta = amb.Pasta("Certificado", "");
             string saida = amb.Executa(pasta, "status", amb.Url, "35-4.00", "cons.xml", "res.xml");
             Assert.Contains("Não foi possível carregar o certificado.", saida);
+            Assert.Equal(1, amb.Codigo);
             Assert.Contains("Não foi possível carregar o certificado.", File.ReadAllText(Path.Combine(pasta, "LandeRel-e.log")));
             Assert.False(File.Exists(Path.Combine(pasta, "res.xml")));
         }
